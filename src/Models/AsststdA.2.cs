@@ -5,7 +5,7 @@ namespace RalriTor.Models;
 /// fields may be null. Marks are strings. The photo converters read Class and the three name
 /// properties, so renaming them breaks photo lookup.
 /// </summary>
-public class AsststdA
+public partial class AsststdA
 {
     public int Id { get; set; }
     /// <summary>
@@ -26,6 +26,9 @@ public class AsststdA
     public string? sFirstName { get; set; }
     public string? sLastName { get; set; }
     public string? sOtherName { get; set; }
+    /// <summary>
+    /// This field holds a path string only, not the image itself.
+    /// </summary>
     public string? sPhotoPath { get; set; }
     public string? House { get; set; }
     public string? PaymentCode { get; set; }

@@ -6,29 +6,8 @@ namespace RalriTor.Models
     /// This is a data class for one student's assessment row. Every field, marks included, is held
     /// as a string.
     /// </summary>
-    public class AsststdA
+    public partial class AsststdA
     {
-                // Primary key
-                public int Id { get; set; }
-
-                // Columns from the database table
-                public string ScIN { get; set; }
-                public string Year { get; set; }
-
-                public string Term { get; set; }
-                public string Class { get; set; }
-                public string Stream { get; set; }
-                public string sFirstName { get; set; }
-                public string sLastName { get; set; }
-                public string sOtherName { get; set; }
-                /// <summary>
-                /// This field holds a path string only, not the image itself.
-                /// </summary>
-                public string sPhotoPath { get; set; }
-
-
-                public string House { get; set; }
-                public string PaymentCode { get; set; }
                 public string SUBSIDIARY2 { get; set; }
                 public string PRINCIPAL1 { get; set; }
                 public string PRINCIPAL2 { get; set; }
@@ -113,10 +92,8 @@ namespace RalriTor.Models
                 public string CLASSTEACHER { get; set; }
                 public string CONDUCT { get; set; }
                 public string THIS_TERM { get; set; }
-                public string NEXT_TERM { get; set; }
                 public string OTHER_REQ { get; set; }
                 public string FEES { get; set; }
-                public string sLIN { get; set; }
                 public string Status { get; set; }
             }
 }

@@ -1,7 +1,6 @@
 using Microsoft.EntityFrameworkCore;
 using RalriTor.Data;
 using RalriTor.Models;
-using RalriTor.Service;
 using System;
 using System.Collections.ObjectModel;
 using System.Configuration;
