@@ -52,7 +52,11 @@ namespace RalriTor.Pages.Assessment.Lower
 
         private void PopulateYearComboBox()
         {
-
+            ComboBoxYear.Items.Add(new ComboBoxItem { Content = "" });
+            for (int year = 2024; year <= DateTime.Now.Year; year++)
+            {
+                ComboBoxYear.Items.Add(new ComboBoxItem { Content = year.ToString() });
+            }
         }
 
         //-----------------------------------Load-----------------------------------//

@@ -44,6 +44,11 @@ namespace RalriTor.Pages.Assessment.Upper
 
         private void PopulateYearComboBox()
         {
+            ComboBoxYear.Items.Add(new ComboBoxItem { Content = "" });
+            for (int year = 2024; year <= DateTime.Now.Year; year++)
+            {
+                ComboBoxYear.Items.Add(new ComboBoxItem { Content = year.ToString() });
+            }
         }
         private void LoadData1_Click(object sender, RoutedEventArgs e)
         {

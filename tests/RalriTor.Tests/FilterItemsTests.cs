@@ -1,0 +1,46 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using RalriTor.Data;
+using Xunit;
+
+namespace RalriTor.Tests
+{
+    public class FilterItemsTests
+    {
+        private static IEnumerable<string> Items(string page, string comboBox)
+        {
+            XNamespace x = "http://schemas.microsoft.com/winfx/2006/xaml";
+            var box = XDocument.Load(Path.Combine(AppContext.BaseDirectory, page)).Descendants()
+                .Single(element => (string)element.Attribute(x + "Name") == comboBox);
+            var items = box.Elements().Select(item => (string)item.Attribute("Content")).ToList();
+            Assert.Equal("", items[0]);
+            return items.Skip(1);
+        }
+
+        [Fact]
+        public void EveryAllLItemMatchesTheLowerRecords()
+        {
+            var lower = StudentDataProvider.lower();
+
+            Assert.All(Items("AllL.xaml", "ComboBoxTerm"), term => Assert.Contains(lower, student => student.Term == term));
+            Assert.All(Items("AllL.xaml", "ComboBoxClass"), classs => Assert.Contains(lower, student => student.Class == classs));
+            Assert.All(Items("AllL.xaml", "ComboBoxStream"), stream => Assert.Contains(lower, student => student.Stream == stream));
+            Assert.All(Items("AllL.xaml", "ComboBoxSubject"), subject => Assert.Contains(lower, student =>
+                new[] { student.SUB8, student.SUB9, student.SUB10, student.SUB11, student.SUB12, student.SUB13, student.SUB14, student.SUB15 }.Contains(subject)));
+        }
+
+        [Fact]
+        public void EveryAllUItemMatchesTheUpperRecords()
+        {
+            var upper = StudentDataProvider.upper();
+
+            Assert.All(Items("allU.xaml", "ComboBoxTerm"), term => Assert.Contains(upper, student => student.Term == term));
+            Assert.All(Items("allU.xaml", "ComboBoxClass"), classs => Assert.Contains(upper, student => student.Class == classs));
+            Assert.All(Items("allU.xaml", "ComboBoxSubject"), subject => Assert.Contains(upper, student =>
+                new[] { student.SUBSIDIARY2, student.PRINCIPAL1, student.PRINCIPAL2, student.PRINCIPAL3 }.Contains(subject)));
+        }
+    }
+}
