@@ -60,7 +60,7 @@ namespace RalriTor.Pages.Assessment
 
         private void rptBasic_Click(object sender, RoutedEventArgs e)
         {
-            MainContentFrame.Navigate(new Uri("Pages/Printouts/RptEOYL.xaml", UriKind.Relative));
+            MainContentFrame.Navigate(new Uri("Pages/Printouts/RptBasicL.xaml", UriKind.Relative));
         }
 
         private void Basic_Click(object sender, RoutedEventArgs e)
@@ -89,12 +89,14 @@ namespace RalriTor.Pages.Assessment
             MainContentFrame.Navigate(new Uri("Pages/Assessment/Lower/AOIL.xaml", UriKind.Relative));
         }
 
-        /// <summary>
-        /// Shared with the EOT printout button in the sidebar.
-        /// </summary>
         private void EOY_Click(object sender, RoutedEventArgs e)
         {
             MainContentFrame.Navigate(new Uri("Pages/Assessment/Lower/EOYL.xaml", UriKind.Relative));
+        }
+
+        private void ENG_Click(object sender, RoutedEventArgs e)
+        {
+            MainContentFrame.Navigate(new Uri("Pages/Assessment/Lower/ENGL.xaml", UriKind.Relative));
         }
 
         private void Subjects_Click(object sender, RoutedEventArgs e)
@@ -173,9 +175,19 @@ namespace RalriTor.Pages.Assessment
             MainContentFrame.Navigate(new Uri("Pages/Printouts/RptC1.xaml", UriKind.Relative));
         }
 
+        private void rptAOIL_Click(object sender, RoutedEventArgs e)
+        {
+            MainContentFrame.Navigate(new Uri("Pages/Printouts/RptAOIL.xaml", UriKind.Relative));
+        }
+
+        private void rptEOTL_Click(object sender, RoutedEventArgs e)
+        {
+            MainContentFrame.Navigate(new Uri("Pages/Printouts/RptEOTL.xaml", UriKind.Relative));
+        }
+
         private void rptBasicA_Click(object sender, RoutedEventArgs e)
         {
-            MainContentFrame.Navigate(new Uri("Pages/Printouts/RptBasicL.xaml", UriKind.Relative));
+            MainContentFrame.Navigate(new Uri("Pages/Printouts/RptBasicU.xaml", UriKind.Relative));
         }
 
         private void rptOtherA_Click(object sender, RoutedEventArgs e)
@@ -196,6 +208,16 @@ namespace RalriTor.Pages.Assessment
         private void rptMEOTA_Click(object sender, RoutedEventArgs e)
         {
             MainContentFrame.Navigate(new Uri("Pages/Printouts/RptMEOTA.xaml", UriKind.Relative));
+        }
+
+        private void rptRMOTA_Click(object sender, RoutedEventArgs e)
+        {
+            MainContentFrame.Navigate(new Uri("Pages/Printouts/RptRMOTA.xaml", UriKind.Relative));
+        }
+
+        private void rptREOTA_Click(object sender, RoutedEventArgs e)
+        {
+            MainContentFrame.Navigate(new Uri("Pages/Printouts/RptREOTA.xaml", UriKind.Relative));
         }
 
         private void rptReportA_Click(object sender, RoutedEventArgs e)

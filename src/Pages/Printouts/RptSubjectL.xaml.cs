@@ -1,0 +1,41 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using Microsoft.Reporting.WinForms;
+using System.Windows.Forms;
+using System.Windows.Forms.Integration;
+
+namespace RalriTor.Pages.Printouts
+{
+    /// <summary>
+    /// Interaction logic for RptSubjectL.xaml
+    /// </summary>
+    public partial class RptSubjectL : Page
+    {
+        /// <summary>
+        /// Loaded can fire again when the page re-enters the tree; each time a new viewer replaces
+        /// the XAML one and the report is requested again.
+        /// </summary>
+        public RptSubjectL()
+        {
+            InitializeComponent();
+            Loaded += RptSubjectL_Loaded;
+        }
+
+        private void RptSubjectL_Loaded(object sender, RoutedEventArgs e)
+        {
+            reportViewer = new ReportViewer
+            {
+                ProcessingMode = ProcessingMode.Remote,
+                Dock = System.Windows.Forms.DockStyle.Fill
+            };
+
+            reportViewer.ServerReport.ReportServerUrl = new Uri("http://localhost/ReportServer");
+            // Must match the report's path under the server root.
+            reportViewer.ServerReport.ReportPath = "/SubjectL";
+
+            windowsFormsHost.Child = reportViewer;
+            reportViewer.RefreshReport();
+        }
+    }
+}
