@@ -9,7 +9,7 @@ using LiveCharts.Wpf;
 
 namespace LiveCharts
 {
-    public enum LegendLocation { None, Top, Right, Bottom, Left }
+    public enum LegendLocation { Top, Right }
 
     /// <summary>
     /// The point that a series label describes.
