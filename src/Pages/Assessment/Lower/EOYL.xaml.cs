@@ -172,10 +172,13 @@ namespace RalriTor.Pages.Assessment.Lower
                         sFirstName = reader["sFirstName"].ToString(),
                         sLastName = reader["sLastName"].ToString(),
                         sOtherName = reader["sOtherName"].ToString(),
-                        sPhotoPath = reader["sPhotoPath"].ToString(),
-                        House = reader["House"].ToString(),
-                        PaymentCode = reader["PaymentCode"].ToString(),
-                        Gender = reader["Gender"].ToString(),
+                        ENGE = reader["ENGE"].ToString(),
+                        MATE = reader["MATE"].ToString(),
+                        PHYE = reader["PHYE"].ToString(),
+                        CHEE = reader["CHEE"].ToString(),
+                        BIOE = reader["BIOE"].ToString(),
+                        GEOE = reader["GEOE"].ToString(),
+                        HISE = reader["HISE"].ToString(),
                     });
                 }
             }
