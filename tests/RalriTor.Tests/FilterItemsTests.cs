@@ -28,8 +28,11 @@ namespace RalriTor.Tests
             Assert.All(Items("AllL.xaml", "ComboBoxTerm"), term => Assert.Contains(lower, student => student.Term == term));
             Assert.All(Items("AllL.xaml", "ComboBoxClass"), classs => Assert.Contains(lower, student => student.Class == classs));
             Assert.All(Items("AllL.xaml", "ComboBoxStream"), stream => Assert.Contains(lower, student => student.Stream == stream));
-            Assert.All(Items("AllL.xaml", "ComboBoxSubject"), subject => Assert.Contains(lower, student =>
-                new[] { student.SUB8, student.SUB9, student.SUB10, student.SUB11, student.SUB12, student.SUB13, student.SUB14, student.SUB15 }.Contains(subject)));
+            var subjects = lower.SelectMany(student => new[] { student.SUB8, student.SUB9, student.SUB10, student.SUB11, student.SUB12, student.SUB13, student.SUB14, student.SUB15 }).Where(subject => !string.IsNullOrEmpty(subject)).ToList();
+            var items = Items("AllL.xaml", "ComboBoxSubject").ToList();
+            Assert.All(items, subject => Assert.Contains(subject, subjects));
+            // Each subject of the records stands once in the box, under the records' spelling.
+            Assert.All(subjects, subject => Assert.Single(items, item => item == subject));
         }
 
         [Fact]
@@ -39,8 +42,10 @@ namespace RalriTor.Tests
 
             Assert.All(Items("allU.xaml", "ComboBoxTerm"), term => Assert.Contains(upper, student => student.Term == term));
             Assert.All(Items("allU.xaml", "ComboBoxClass"), classs => Assert.Contains(upper, student => student.Class == classs));
-            Assert.All(Items("allU.xaml", "ComboBoxSubject"), subject => Assert.Contains(upper, student =>
-                new[] { student.SUBSIDIARY2, student.PRINCIPAL1, student.PRINCIPAL2, student.PRINCIPAL3 }.Contains(subject)));
+            var subjects = upper.SelectMany(student => new[] { student.SUBSIDIARY2, student.PRINCIPAL1, student.PRINCIPAL2, student.PRINCIPAL3 }).Where(subject => !string.IsNullOrEmpty(subject)).ToList();
+            var items = Items("allU.xaml", "ComboBoxSubject").ToList();
+            Assert.All(items, subject => Assert.Contains(subject, subjects));
+            Assert.All(subjects, subject => Assert.Single(items, item => item == subject));
         }
     }
 }
