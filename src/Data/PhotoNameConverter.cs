@@ -45,15 +45,15 @@ namespace RalriTor.Data
             // Handle null or empty class
             string folderName = string.IsNullOrEmpty(className) ? "UnknownClass" : Uri.EscapeDataString(className);
 
-            // URL-encode the components to prevent issues with special characters
-            string encodedLastName = Uri.EscapeDataString(lastName ?? "UnknownLastName"); // Default to "UnknownLastName" if null
-            string encodedFirstName = Uri.EscapeDataString(firstName ?? "UnknownFirstName"); // Default to "UnknownFirstName" if null
+            // The joined name is URL-encoded once below, to prevent issues with special characters
+            string lastNamePart = lastName ?? "UnknownLastName"; // Default to "UnknownLastName" if null
+            string firstNamePart = firstName ?? "UnknownFirstName"; // Default to "UnknownFirstName" if null
             // The leading space joins the other name as a third word only when one is present, so
             // no trailing space is left.
-            string encodedOtherName = string.IsNullOrEmpty(otherName) ? "" : " " + Uri.EscapeDataString(otherName);
+            string otherNamePart = string.IsNullOrEmpty(otherName) ? "" : " " + otherName;
 
             // For example, "Ade", "Bola" and no other name give "Ade%20Bola".
-            string FileNamePart = Uri.EscapeDataString((encodedLastName + " " + encodedFirstName + encodedOtherName).Trim());
+            string FileNamePart = Uri.EscapeDataString((lastNamePart + " " + firstNamePart + otherNamePart).Trim());
 
             // Construct the full URL
             string fileUrlJPG = $"{BasePhotoUrl}/{folderName}/{FileNamePart}.jpg";
@@ -72,7 +72,7 @@ namespace RalriTor.Data
         }
 
         // Check if the file exists at the given URL
-        private async Task<bool> FileExistsAsync(string fileUrl)
+        internal static async Task<bool> FileExistsAsync(string fileUrl)
         {
             // Any exception counts as missing, so the PNG URL is returned instead of failing the
             // binding.
