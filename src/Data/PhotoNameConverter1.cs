@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using System.IO;
 using System.Windows.Data;
 using RalriTor.Models;
 
@@ -54,12 +53,12 @@ namespace RalriTor.Data
             // Construct the URLs with the escaped full name
             string photoUrl = $"http://localhost/2024_photos/{classFolder}/{escapedFullName}.jpg";  // Use escapedFullName
             string photoUrlPng = $"http://localhost/2024_photos/{classFolder}/{escapedFullName}.png";  // Use escapedFullName for PNG
-            // Check if the file exists and return the URL, else return the .jpg URL
-            if (File.Exists(photoUrl))
+            // Ask the web server whether the file exists and return the URL, else return the .jpg URL
+            if (PhotoNameConverter.FileExistsAsync(photoUrl).Result)
             {
                 return photoUrl;  // Return URL for .jpg if exists
             }
-            else if (File.Exists(photoUrlPng))
+            else if (PhotoNameConverter.FileExistsAsync(photoUrlPng).Result)
             {
                 return photoUrlPng;  // Return URL for .png if exists
             }
