@@ -13,7 +13,7 @@ namespace Microsoft.Reporting.WinForms
         public string ReportPath { get; set; }
     }
 
-    public class ReportViewer : Control
+    public class ReportViewer : Label
     {
         public ProcessingMode ProcessingMode { get; set; }
         public ServerReport ServerReport { get; } = new ServerReport();
