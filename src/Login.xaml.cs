@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Data.SqlClient;
+using System.Configuration;
 
 namespace RalriTor
 {
@@ -27,8 +28,8 @@ namespace RalriTor
             // Check for valid login credentials
             var username = UsernameTextBox.Text;
             var password = PasswordBox.Password;
-            // Check if the username and password are valid
-            if (username == "admin" && password == "admin")
+            // Check them against the Username and Password set in App.config
+            if (username == ConfigurationManager.AppSettings["Username"] && password == ConfigurationManager.AppSettings["Password"])
             {
                 var assessment = new Pages.Assessment.Assessment();
                 assessment.Show();
@@ -46,7 +47,7 @@ namespace RalriTor
         }
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            MessageBox.Show("Username = admin, password = admin", "Information", MessageBoxButton.OK, MessageBoxImage.Information);
+            MessageBox.Show("Enter your username and password.", "Information", MessageBoxButton.OK, MessageBoxImage.Information);
         }
     }
 }

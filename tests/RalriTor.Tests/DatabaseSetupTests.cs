@@ -21,6 +21,15 @@ namespace RalriTor.Tests
             Assert.True(new Microsoft.Data.SqlClient.SqlConnectionStringBuilder(connectionString).TrustServerCertificate);
         }
 
+        [Fact]
+        public void LoginUsernameAndPasswordStandBesideTheProgram()
+        {
+            var settings = ConfigurationManager.OpenExeConfiguration(typeof(AppDbContext).Assembly.Location).AppSettings.Settings;
+
+            Assert.False(string.IsNullOrEmpty(settings["Username"]?.Value));
+            Assert.False(string.IsNullOrEmpty(settings["Password"]?.Value));
+        }
+
         [Theory]
         [InlineData("asststdL", typeof(AsststdL))]
         [InlineData("asststdA", typeof(AsststdA))]
