@@ -35,6 +35,8 @@ namespace RalriTor
             };
             // start the carousel timer tick
             _carouselTimer.Start();
+            // stop the carousel timer tick when the window closes
+            Closed += (s, e) => _carouselTimer.Stop();
         }
         //
         //methods
