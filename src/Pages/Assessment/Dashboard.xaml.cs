@@ -374,14 +374,12 @@ namespace RalriTor.Pages.Assessment
                         {
                             count = lowerStudentQuery
                                 .Where(student => student.Class == className && student.Stream == stream)
-                                .DefaultIfEmpty()
                                 .Count();
                         }
                         else
                         {
                             count = upperStudentQuery
                                 .Where(student => student.Class == className && student.Stream == stream)
-                                .DefaultIfEmpty()
                                 .Count();
                         }
 
