@@ -409,9 +409,15 @@ namespace RalriTor.Pages.Assessment.Lower
                             if (existingItem != null)
                             {
                                 // SetValues copies every property whose name matches an entity
-                                // property, so all marks for the row are overwritten, not only the
-                                // edited ones.
+                                // property, so every loaded mark for the row is written, not only
+                                // the edited ones.
                                 context.Entry(existingItem).CurrentValues.SetValues(item);
+                                // A column this page does not load is null on the row, so it keeps
+                                // its stored value.
+                                foreach (var property in context.Entry(existingItem).Properties)
+                                {
+                                    if (property.CurrentValue == null) property.IsModified = false;
+                                }
                             }
                             else
                             {

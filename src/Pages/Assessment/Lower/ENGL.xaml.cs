@@ -235,13 +235,19 @@ namespace RalriTor.Pages.Assessment.Lower
                     {
                         foreach (var item in dataContext)
                         {
-                            // Rows are matched to the database by Id. A match gets every current
+                            // Rows are matched to the database by Id. A match gets every loaded
                             // value copied from the grid item, and a row with no match is
                             // inserted.
                             var existingItem = await context.AsststdL.FindAsync(item.Id);
                             if (existingItem != null)
                             {
                                 context.Entry(existingItem).CurrentValues.SetValues(item);
+                                // A column this page does not load is null on the row, so it keeps
+                                // its stored value.
+                                foreach (var property in context.Entry(existingItem).Properties)
+                                {
+                                    if (property.CurrentValue == null) property.IsModified = false;
+                                }
                             }
                             else
                             {

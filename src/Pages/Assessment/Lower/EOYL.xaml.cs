@@ -343,8 +343,14 @@ namespace RalriTor.Pages.Assessment.Lower
                             if (existingItem != null)
                             {
                                 // Matching property values are copied onto the tracked entity, and
-                                // only changed columns are written on save.
+                                // only changed loaded columns are written on save.
                                 context.Entry(existingItem).CurrentValues.SetValues(item);
+                                // A column this page does not load is null on the row, so it keeps
+                                // its stored value.
+                                foreach (var property in context.Entry(existingItem).Properties)
+                                {
+                                    if (property.CurrentValue == null) property.IsModified = false;
+                                }
                             }
                             else
                             {

@@ -228,13 +228,19 @@ namespace RalriTor.Pages.Assessment.Lower
                     {
                         foreach (var item in items)
                         {
-                            // Rows are looked up one at a time by Id. A row that is found gets all
-                            // its values copied over, and any other row is added as new.
+                            // Rows are looked up one at a time by Id. A row that is found gets its
+                            // loaded values copied over, and any other row is added as new.
                             var existingItem = await context.AsststdL.FindAsync(item.Id);
 
                             if (existingItem != null)
                             {
                                 context.Entry(existingItem).CurrentValues.SetValues(item);
+                                // A column this page does not load is null on the row, so it keeps
+                                // its stored value.
+                                foreach (var property in context.Entry(existingItem).Properties)
+                                {
+                                    if (property.CurrentValue == null) property.IsModified = false;
+                                }
                             }
                             else
                             {
