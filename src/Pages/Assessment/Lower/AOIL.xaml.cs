@@ -71,20 +71,19 @@ namespace RalriTor.Pages.Assessment.Lower
             string classs = (ComboBoxClass.SelectedItem as ComboBoxItem)?.Content.ToString();
             string stream = (ComboBoxStream.SelectedItem as ComboBoxItem)?.Content.ToString();
 
-            // The narrower loads below run only when the Class or Stream item's content is exactly
-            // "". With no item selected, the ?. chain yields null, not "", so the request falls
-            // through to the message.
+            // An unselected Class or Stream gives null, and like an empty item it widens the load
+            // to the whole class or the whole term.
             if (!string.IsNullOrEmpty(year) && !string.IsNullOrEmpty(term) && !string.IsNullOrEmpty(classs) && !string.IsNullOrEmpty(stream))
             {
                 // Load data based on Year, Term, Class, and Stream
                 LoadDataYTCS(year, term, classs, stream);
             }
-            else if (!string.IsNullOrEmpty(year) && !string.IsNullOrEmpty(term) && !string.IsNullOrEmpty(classs) && stream == "")
+            else if (!string.IsNullOrEmpty(year) && !string.IsNullOrEmpty(term) && !string.IsNullOrEmpty(classs) && string.IsNullOrEmpty(stream))
             {
                 // Load data based on Year, Term, and Class
                 LoadDataYTC(year, term, classs);
             }
-            else if (!string.IsNullOrEmpty(year) && !string.IsNullOrEmpty(term) && classs == "" && stream == "")
+            else if (!string.IsNullOrEmpty(year) && !string.IsNullOrEmpty(term) && string.IsNullOrEmpty(classs) && string.IsNullOrEmpty(stream))
             {
                 // Load data based on Year and Term
                 LoadDataYT(year, term);

@@ -55,8 +55,8 @@ namespace RalriTor.Pages.Assessment.Lower
         }
 
         /// <summary>
-        /// An unselected combo box gives null. The narrower branches below need the unused filters
-        /// to be exactly "" rather than null.
+        /// An unselected combo box gives null, which the branches below treat like the empty item:
+        /// that filter is left out.
         /// </summary>
         private void LoadData1_Click(object sender, RoutedEventArgs e)
         {
@@ -70,15 +70,15 @@ namespace RalriTor.Pages.Assessment.Lower
             {
                 LoadDataYTCS(selectedYear, selectedTerm, selectedClass, selectedStream);
             }
-            else if (!string.IsNullOrEmpty(selectedYear) && !string.IsNullOrEmpty(selectedTerm) && !string.IsNullOrEmpty(selectedClass) && selectedStream == "")
+            else if (!string.IsNullOrEmpty(selectedYear) && !string.IsNullOrEmpty(selectedTerm) && !string.IsNullOrEmpty(selectedClass) && string.IsNullOrEmpty(selectedStream))
             {
                 LoadDataYTC(selectedYear, selectedTerm, selectedClass);
             }
-            else if (!string.IsNullOrEmpty(selectedYear) && !string.IsNullOrEmpty(selectedTerm) && selectedClass == "" && selectedStream == "")
+            else if (!string.IsNullOrEmpty(selectedYear) && !string.IsNullOrEmpty(selectedTerm) && string.IsNullOrEmpty(selectedClass) && string.IsNullOrEmpty(selectedStream))
             {
                 LoadDataYT(selectedYear, selectedTerm);
             }
-            else if (selectedYear == "" && selectedTerm == "" && selectedClass == "" && selectedStream == "")
+            else if (string.IsNullOrEmpty(selectedYear) && string.IsNullOrEmpty(selectedTerm) && string.IsNullOrEmpty(selectedClass) && string.IsNullOrEmpty(selectedStream))
             {
                 // With no filter at all, the whole asststdL table is loaded.
                 LoadData();

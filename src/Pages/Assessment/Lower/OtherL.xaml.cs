@@ -50,12 +50,10 @@ namespace RalriTor.Pages.Assessment.Lower
 
                 LoadDataYTCS(selectedYear, selectedTerm, selectedClass, selectedStream);
             }
-            else if (!string.IsNullOrEmpty(selectedYear) && !string.IsNullOrEmpty(selectedTerm) && !string.IsNullOrEmpty(selectedClass) && selectedStream == "")
+            else if (!string.IsNullOrEmpty(selectedYear) && !string.IsNullOrEmpty(selectedTerm) && !string.IsNullOrEmpty(selectedClass) && string.IsNullOrEmpty(selectedStream))
             {
 
-                // This class-only load runs only when the stream item's content is an empty
-                // string. With no stream selected the value is null, so the click falls through to
-                // the message.
+                // This class-only load runs when the stream is left unselected or empty.
                 LoadDataYTC(selectedYear, selectedTerm, selectedClass);
             }
             else

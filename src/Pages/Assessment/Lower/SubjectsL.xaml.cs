@@ -38,7 +38,7 @@ namespace RalriTor.Pages.Assessment.Lower
             {
                 LoadDataYTCS(selectedYear, selectedTerm, selectedClass, selectedStream);
             }
-            else if (!string.IsNullOrEmpty(selectedYear) && !string.IsNullOrEmpty(selectedTerm) && !string.IsNullOrEmpty(selectedClass) && selectedStream == "")
+            else if (!string.IsNullOrEmpty(selectedYear) && !string.IsNullOrEmpty(selectedTerm) && !string.IsNullOrEmpty(selectedClass) && string.IsNullOrEmpty(selectedStream))
             {
                 LoadDataYTC(selectedYear, selectedTerm, selectedClass);
             }
