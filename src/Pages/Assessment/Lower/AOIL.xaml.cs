@@ -73,24 +73,32 @@ namespace RalriTor.Pages.Assessment.Lower
 
             // An unselected Class or Stream gives null, and like an empty item it widens the load
             // to the whole class or the whole term.
-            if (!string.IsNullOrEmpty(year) && !string.IsNullOrEmpty(term) && !string.IsNullOrEmpty(classs) && !string.IsNullOrEmpty(stream))
+            try
             {
-                // Load data based on Year, Term, Class, and Stream
-                LoadDataYTCS(year, term, classs, stream);
+                if (!string.IsNullOrEmpty(year) && !string.IsNullOrEmpty(term) && !string.IsNullOrEmpty(classs) && !string.IsNullOrEmpty(stream))
+                {
+                    // Load data based on Year, Term, Class, and Stream
+                    LoadDataYTCS(year, term, classs, stream);
+                }
+                else if (!string.IsNullOrEmpty(year) && !string.IsNullOrEmpty(term) && !string.IsNullOrEmpty(classs) && string.IsNullOrEmpty(stream))
+                {
+                    // Load data based on Year, Term, and Class
+                    LoadDataYTC(year, term, classs);
+                }
+                else if (!string.IsNullOrEmpty(year) && !string.IsNullOrEmpty(term) && string.IsNullOrEmpty(classs) && string.IsNullOrEmpty(stream))
+                {
+                    // Load data based on Year and Term
+                    LoadDataYT(year, term);
+                }
+                else
+                {
+                    System.Windows.Forms.MessageBox.Show("Please select Year, Term, Class, Stream.");
+                }
             }
-            else if (!string.IsNullOrEmpty(year) && !string.IsNullOrEmpty(term) && !string.IsNullOrEmpty(classs) && string.IsNullOrEmpty(stream))
+            catch (Exception ex)
             {
-                // Load data based on Year, Term, and Class
-                LoadDataYTC(year, term, classs);
-            }
-            else if (!string.IsNullOrEmpty(year) && !string.IsNullOrEmpty(term) && string.IsNullOrEmpty(classs) && string.IsNullOrEmpty(stream))
-            {
-                // Load data based on Year and Term
-                LoadDataYT(year, term);
-            }
-            else
-            {
-                System.Windows.Forms.MessageBox.Show("Please select Year, Term, Class, Stream.");
+                // A connection or query failure leaves the grid empty and is shown here.
+                System.Windows.MessageBox.Show("An error occurred while loading data: " + ex.Message);
             }
         }
 

@@ -66,26 +66,34 @@ namespace RalriTor.Pages.Assessment.Lower
             string selectedStream = (ComboBoxStream.SelectedItem as ComboBoxItem)?.Content.ToString();
 
             // When all four filters are chosen, the narrowest query runs.
-            if (!string.IsNullOrEmpty(selectedYear) && !string.IsNullOrEmpty(selectedTerm) && !string.IsNullOrEmpty(selectedClass) && !string.IsNullOrEmpty(selectedStream))
+            try
             {
-                LoadDataYTCS(selectedYear, selectedTerm, selectedClass, selectedStream);
+                if (!string.IsNullOrEmpty(selectedYear) && !string.IsNullOrEmpty(selectedTerm) && !string.IsNullOrEmpty(selectedClass) && !string.IsNullOrEmpty(selectedStream))
+                {
+                    LoadDataYTCS(selectedYear, selectedTerm, selectedClass, selectedStream);
+                }
+                else if (!string.IsNullOrEmpty(selectedYear) && !string.IsNullOrEmpty(selectedTerm) && !string.IsNullOrEmpty(selectedClass) && string.IsNullOrEmpty(selectedStream))
+                {
+                    LoadDataYTC(selectedYear, selectedTerm, selectedClass);
+                }
+                else if (!string.IsNullOrEmpty(selectedYear) && !string.IsNullOrEmpty(selectedTerm) && string.IsNullOrEmpty(selectedClass) && string.IsNullOrEmpty(selectedStream))
+                {
+                    LoadDataYT(selectedYear, selectedTerm);
+                }
+                else if (string.IsNullOrEmpty(selectedYear) && string.IsNullOrEmpty(selectedTerm) && string.IsNullOrEmpty(selectedClass) && string.IsNullOrEmpty(selectedStream))
+                {
+                    // With no filter at all, the whole asststdL table is loaded.
+                    LoadData();
+                }
+                else
+                {
+                    System.Windows.Forms.MessageBox.Show("Please select Year, Term, Class, Stream.");
+                }
             }
-            else if (!string.IsNullOrEmpty(selectedYear) && !string.IsNullOrEmpty(selectedTerm) && !string.IsNullOrEmpty(selectedClass) && string.IsNullOrEmpty(selectedStream))
+            catch (Exception ex)
             {
-                LoadDataYTC(selectedYear, selectedTerm, selectedClass);
-            }
-            else if (!string.IsNullOrEmpty(selectedYear) && !string.IsNullOrEmpty(selectedTerm) && string.IsNullOrEmpty(selectedClass) && string.IsNullOrEmpty(selectedStream))
-            {
-                LoadDataYT(selectedYear, selectedTerm);
-            }
-            else if (string.IsNullOrEmpty(selectedYear) && string.IsNullOrEmpty(selectedTerm) && string.IsNullOrEmpty(selectedClass) && string.IsNullOrEmpty(selectedStream))
-            {
-                // With no filter at all, the whole asststdL table is loaded.
-                LoadData();
-            }
-            else
-            {
-                System.Windows.Forms.MessageBox.Show("Please select Year, Term, Class, Stream.");
+                // A connection or query failure leaves the grid empty and is shown here.
+                System.Windows.MessageBox.Show("An error occurred while loading data: " + ex.Message);
             }
         }
 

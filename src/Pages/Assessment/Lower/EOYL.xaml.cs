@@ -73,20 +73,28 @@ namespace RalriTor.Pages.Assessment.Lower
 
             // Determine if all criteria are selected or a fallback is needed
 
-            if (!string.IsNullOrEmpty(selectedYear) && !string.IsNullOrEmpty(selectedTerm) && !string.IsNullOrEmpty(selectedClass) && !string.IsNullOrEmpty(selectedStream))
+            try
             {
-                // All criteria are selected
-                LoadDataYTCS(selectedYear, selectedTerm, selectedClass, selectedStream);
+                if (!string.IsNullOrEmpty(selectedYear) && !string.IsNullOrEmpty(selectedTerm) && !string.IsNullOrEmpty(selectedClass) && !string.IsNullOrEmpty(selectedStream))
+                {
+                    // All criteria are selected
+                    LoadDataYTCS(selectedYear, selectedTerm, selectedClass, selectedStream);
+                }
+                else if (!string.IsNullOrEmpty(selectedYear) && !string.IsNullOrEmpty(selectedTerm) && !string.IsNullOrEmpty(selectedClass) && string.IsNullOrEmpty(selectedStream))
+                {
+                    // Fallback if Stream is not selected
+                    LoadDataYTC(selectedYear, selectedTerm, selectedClass);
+                }
+                else
+                {
+                    // Show a message if no valid combination is selected
+                    System.Windows.Forms.MessageBox.Show("Please select Year, Term, Class, Stream.");
+                }
             }
-            else if (!string.IsNullOrEmpty(selectedYear) && !string.IsNullOrEmpty(selectedTerm) && !string.IsNullOrEmpty(selectedClass) && string.IsNullOrEmpty(selectedStream))
+            catch (Exception ex)
             {
-                // Fallback if Stream is not selected
-                LoadDataYTC(selectedYear, selectedTerm, selectedClass);
-            }
-            else
-            {
-                // Show a message if no valid combination is selected
-                System.Windows.Forms.MessageBox.Show("Please select Year, Term, Class, Stream.");
+                // A connection or query failure leaves the grid empty and is shown here.
+                System.Windows.MessageBox.Show("An error occurred while loading data: " + ex.Message);
             }
         }
 

@@ -45,21 +45,29 @@ namespace RalriTor.Pages.Assessment.Lower
             string selectedClass = (ComboBoxClass.SelectedItem as ComboBoxItem)?.Content.ToString();
             string selectedStream = (ComboBoxStream.SelectedItem as ComboBoxItem)?.Content.ToString();
 
-            if (!string.IsNullOrEmpty(selectedYear) && !string.IsNullOrEmpty(selectedTerm) && !string.IsNullOrEmpty(selectedClass) && !string.IsNullOrEmpty(selectedStream))
+            try
             {
+                if (!string.IsNullOrEmpty(selectedYear) && !string.IsNullOrEmpty(selectedTerm) && !string.IsNullOrEmpty(selectedClass) && !string.IsNullOrEmpty(selectedStream))
+                {
 
-                LoadDataYTCS(selectedYear, selectedTerm, selectedClass, selectedStream);
-            }
-            else if (!string.IsNullOrEmpty(selectedYear) && !string.IsNullOrEmpty(selectedTerm) && !string.IsNullOrEmpty(selectedClass) && string.IsNullOrEmpty(selectedStream))
-            {
+                    LoadDataYTCS(selectedYear, selectedTerm, selectedClass, selectedStream);
+                }
+                else if (!string.IsNullOrEmpty(selectedYear) && !string.IsNullOrEmpty(selectedTerm) && !string.IsNullOrEmpty(selectedClass) && string.IsNullOrEmpty(selectedStream))
+                {
 
-                // This class-only load runs when the stream is left unselected or empty.
-                LoadDataYTC(selectedYear, selectedTerm, selectedClass);
-            }
-            else
-            {
+                    // This class-only load runs when the stream is left unselected or empty.
+                    LoadDataYTC(selectedYear, selectedTerm, selectedClass);
+                }
+                else
+                {
             
-                System.Windows.Forms.MessageBox.Show("Please select Year, Term, Class, Stream.");
+                    System.Windows.Forms.MessageBox.Show("Please select Year, Term, Class, Stream.");
+                }
+            }
+            catch (Exception ex)
+            {
+                // A connection or query failure leaves the grid empty and is shown here.
+                System.Windows.MessageBox.Show("An error occurred while loading data: " + ex.Message);
             }
         }
         private void LoadDataYTCS(string year, string term, string classs, string stream)

@@ -34,17 +34,25 @@ namespace RalriTor.Pages.Assessment.Lower
             string selectedClass = (ComboBoxClass.SelectedItem as ComboBoxItem)?.Content.ToString();
             string selectedStream = (ComboBoxStream.SelectedItem as ComboBoxItem)?.Content.ToString();
 
-            if (!string.IsNullOrEmpty(selectedYear) && !string.IsNullOrEmpty(selectedTerm) && !string.IsNullOrEmpty(selectedClass) && !string.IsNullOrEmpty(selectedStream))
+            try
             {
-                LoadDataYTCS(selectedYear, selectedTerm, selectedClass, selectedStream);
+                if (!string.IsNullOrEmpty(selectedYear) && !string.IsNullOrEmpty(selectedTerm) && !string.IsNullOrEmpty(selectedClass) && !string.IsNullOrEmpty(selectedStream))
+                {
+                    LoadDataYTCS(selectedYear, selectedTerm, selectedClass, selectedStream);
+                }
+                else if (!string.IsNullOrEmpty(selectedYear) && !string.IsNullOrEmpty(selectedTerm) && !string.IsNullOrEmpty(selectedClass) && string.IsNullOrEmpty(selectedStream))
+                {
+                    LoadDataYTC(selectedYear, selectedTerm, selectedClass);
+                }
+                else
+                {
+                    System.Windows.Forms.MessageBox.Show("Please select Year, Term, Class, Stream.");
+                }
             }
-            else if (!string.IsNullOrEmpty(selectedYear) && !string.IsNullOrEmpty(selectedTerm) && !string.IsNullOrEmpty(selectedClass) && string.IsNullOrEmpty(selectedStream))
+            catch (Exception ex)
             {
-                LoadDataYTC(selectedYear, selectedTerm, selectedClass);
-            }
-            else
-            {
-                System.Windows.Forms.MessageBox.Show("Please select Year, Term, Class, Stream.");
+                // A connection or query failure leaves the grid empty and is shown here.
+                System.Windows.MessageBox.Show("An error occurred while loading data: " + ex.Message);
             }
         }
 
