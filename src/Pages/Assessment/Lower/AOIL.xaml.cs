@@ -340,10 +340,9 @@ namespace RalriTor.Pages.Assessment.Lower
                 string clipboardText = Clipboard.GetText();
                 if (string.IsNullOrWhiteSpace(clipboardText)) return;
 
-                // Splitting with RemoveEmptyEntries drops a spreadsheet's trailing newline. It
-                // also drops blank lines inside the block, which moves the rows after them up by
-                // one.
-                string[] rows = clipboardText.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
+                // Only a spreadsheet's trailing newline is dropped. An empty cell inside the block
+                // stays a row, so the values after it keep their rows.
+                string[] rows = clipboardText.TrimEnd('\r', '\n').Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
                 // The paste anchors at the first selected cell. With no cell selected, this
                 // indexing throws and the catch below ends the paste without changing anything.
                 int startRowIndex = dataGrid.Items.IndexOf(dataGrid.SelectedCells[0].Item);

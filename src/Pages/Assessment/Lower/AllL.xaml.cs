@@ -375,7 +375,7 @@ namespace RalriTor.Pages.Assessment.Lower
                 if (string.IsNullOrWhiteSpace(clipboardContent)) return;
 
                 // Split clipboard content by lines
-                string[] lines = clipboardContent.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
+                string[] lines = clipboardContent.TrimEnd('\r', '\n').Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
 
                 // The paste anchors on the first entry of SelectedCells; with no selection this
                 // indexing throws and the catch below ends the paste with nothing changed.

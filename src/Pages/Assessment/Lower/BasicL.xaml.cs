@@ -358,8 +358,9 @@ namespace RalriTor.Pages.Assessment.Lower
                 string clipboardText = System.Windows.Clipboard.GetText();
                 if (string.IsNullOrWhiteSpace(clipboardText)) return;
 
-                // Blank lines are dropped, so they never move later rows down.
-                string[] clipboardRows = clipboardText.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
+                // Only the trailing newline is dropped. An empty cell inside the block stays a
+                // row, so later values keep their rows.
+                string[] clipboardRows = clipboardText.TrimEnd('\r', '\n').Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
                 int selectedRowIndex = dataGrid.Items.IndexOf(dataGrid.SelectedCells[0].Item);
                 int selectedColumnIndex = dataGrid.Columns.IndexOf(dataGrid.SelectedCells[0].Column);
 

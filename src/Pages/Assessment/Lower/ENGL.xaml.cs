@@ -174,9 +174,9 @@ namespace RalriTor.Pages.Assessment.Lower
                 string clipboardData = System.Windows.Clipboard.GetText();
                 if (string.IsNullOrWhiteSpace(clipboardData)) return;
 
-                // Blank lines are dropped by RemoveEmptyEntries, so pasted rows after a blank line
-                // land one grid row higher.
-                string[] rows = clipboardData.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
+                // Only the trailing newline is dropped. An empty cell inside the block stays a
+                // row, so the rows after it land on their own grid rows.
+                string[] rows = clipboardData.TrimEnd('\r', '\n').Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
                 // The paste is anchored at the first selected cell. With nothing selected this
                 // throws, and the catch below ends the paste without a message.
                 int startRow = dataGrid.Items.IndexOf(dataGrid.SelectedCells[0].Item);

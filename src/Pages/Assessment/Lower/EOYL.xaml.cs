@@ -228,7 +228,7 @@ namespace RalriTor.Pages.Assessment.Lower
                     return;
 
                 // Split the clipboard text into lines and then into columns
-                string[] lines = clipboardText.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
+                string[] lines = clipboardText.TrimEnd('\r', '\n').Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
 
                 // Get the starting cell
                 int startRow = dataGrid.Items.IndexOf(dataGrid.SelectedCells[0].Item);

@@ -164,7 +164,7 @@ namespace RalriTor.Pages.Assessment.Lower
                 if (string.IsNullOrWhiteSpace(clipboardText)) return;
 
                 // Split clipboard text by newline and then by tab
-                string[] rows = clipboardText.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
+                string[] rows = clipboardText.TrimEnd('\r', '\n').Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
                 // The paste is anchored at the first selected cell. With no selection this throws,
                 // and the catch ends the paste.
                 int startRow = dataGrid.Items.IndexOf(dataGrid.SelectedCells[0].Item);

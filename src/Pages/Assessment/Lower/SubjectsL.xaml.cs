@@ -169,9 +169,9 @@ namespace RalriTor.Pages.Assessment.Lower
                 if (string.IsNullOrWhiteSpace(clipboardText))
                     return;
 
-                // Blank lines are removed, so a spreadsheet's trailing newline or an empty row
-                // does not use up a grid row.
-                string[] rows = clipboardText.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
+                // Only a spreadsheet's trailing newline is removed. An empty cell inside the block
+                // still uses up its grid row.
+                string[] rows = clipboardText.TrimEnd('\r', '\n').Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
                 // The paste is anchored at the first selected cell. With nothing selected,
                 // SelectedCells[0] throws and the paste is dropped without a message.
                 int startRowIndex = dataGrid.Items.IndexOf(dataGrid.SelectedCells[0].Item);
