@@ -50,7 +50,6 @@ namespace RalriTor.Pages.Assessment.Lower
         {
             InitializeComponent();
             PopulateYearComboBox();
-            dataGrid.KeyDown += DataGrid_KeyDown;
         }
 
         private void PopulateYearComboBox()
@@ -344,7 +343,7 @@ namespace RalriTor.Pages.Assessment.Lower
                 // stays a row, so the values after it keep their rows.
                 string[] rows = clipboardText.TrimEnd('\r', '\n').Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
                 // The paste anchors at the first selected cell. With no cell selected, this
-                // indexing throws and the catch below ends the paste without changing anything.
+                // indexing throws and the catch below shows the error without changing anything.
                 int startRowIndex = dataGrid.Items.IndexOf(dataGrid.SelectedCells[0].Item);
                 // The index counts every column in the Columns collection, including generated and
                 // subject columns, so pasted cells follow the current on-screen column order.
@@ -380,7 +379,8 @@ namespace RalriTor.Pages.Assessment.Lower
                             {
                                 // Text converts directly into string properties. A value that
                                 // cannot convert, such as letters into Id, throws. Cells already
-                                // written stay changed, and the rest of the block is abandoned.
+                                // written stay changed, the rest of the block is abandoned and
+                                // the catch shows the error.
                                 property.SetValue(item, Convert.ChangeType(cells[j], property.PropertyType), null);
                             }
                         }
@@ -391,8 +391,11 @@ namespace RalriTor.Pages.Assessment.Lower
                 // is refreshed to redraw them.
                 dataGrid.Items.Refresh();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                // Cells written before the failure keep their new values, so they are redrawn.
+                dataGrid.Items.Refresh();
+                System.Windows.MessageBox.Show("An error occurred while pasting data: " + ex.Message);
             }
         }
 

@@ -48,7 +48,6 @@ namespace RalriTor.Pages.Assessment.Lower
             // The year list is filled after InitializeComponent because the combo boxes exist only
             // from that point.
             PopulateYearComboBox();
-            dataGrid.KeyDown += DataGrid_KeyDown;
 
         }
 
@@ -368,7 +367,7 @@ namespace RalriTor.Pages.Assessment.Lower
 
         private void PasteDataIntoSelectedCells()
         {
-            // Any failure during paste is swallowed, so the user sees no message.
+            // Any failure during paste ends it with a message.
             try
             {
                 string clipboardContent = Clipboard.GetText();
@@ -378,7 +377,7 @@ namespace RalriTor.Pages.Assessment.Lower
                 string[] lines = clipboardContent.TrimEnd('\r', '\n').Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
 
                 // The paste anchors on the first entry of SelectedCells; with no selection this
-                // indexing throws and the catch below ends the paste with nothing changed.
+                // indexing throws and the catch below shows the error with nothing changed.
                 int startRowIndex = dataGrid.Items.IndexOf(dataGrid.SelectedCells[0].Item);
                 int startColumnIndex = dataGrid.Columns.IndexOf(dataGrid.SelectedCells[0].Column);
 
@@ -425,8 +424,11 @@ namespace RalriTor.Pages.Assessment.Lower
                 // redrawn to show them.
                 dataGrid.Items.Refresh();
             }
-             catch (Exception)
+             catch (Exception ex)
             {
+                // Cells written before the failure keep their new values, so they are redrawn.
+                dataGrid.Items.Refresh();
+                System.Windows.MessageBox.Show("An error occurred while pasting data: " + ex.Message);
             }
         }
 

@@ -42,7 +42,6 @@ namespace RalriTor.Pages.Assessment.Lower
         {
             InitializeComponent();
             PopulateYearComboBox();
-            dataGrid.KeyDown += DataGrid_KeyDown;
         }
 
         private void PopulateYearComboBox()
@@ -404,8 +403,11 @@ namespace RalriTor.Pages.Assessment.Lower
                 // Refresh the data grid
                 dataGrid.Items.Refresh();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                // Cells written before the failure keep their new values, so they are redrawn.
+                dataGrid.Items.Refresh();
+                System.Windows.MessageBox.Show("An error occurred while pasting data: " + ex.Message);
             }
         }
 

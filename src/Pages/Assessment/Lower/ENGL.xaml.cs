@@ -37,7 +37,6 @@ namespace RalriTor.Pages.Assessment.Lower
         public ENGL()
         {
             InitializeComponent();
-            dataGrid.KeyDown += DataGrid_KeyDown;
         }
 
         private void LoadData1_Click(object sender, RoutedEventArgs e)
@@ -178,7 +177,7 @@ namespace RalriTor.Pages.Assessment.Lower
                 // row, so the rows after it land on their own grid rows.
                 string[] rows = clipboardData.TrimEnd('\r', '\n').Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
                 // The paste is anchored at the first selected cell. With nothing selected this
-                // throws, and the catch below ends the paste without a message.
+                // throws, and the catch below ends the paste with a message.
                 int startRow = dataGrid.Items.IndexOf(dataGrid.SelectedCells[0].Item);
                 int startColumn = dataGrid.Columns.IndexOf(dataGrid.SelectedCells[0].Column);
 
@@ -224,8 +223,11 @@ namespace RalriTor.Pages.Assessment.Lower
                 // rather than through cell editing.
                 dataGrid.Items.Refresh();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                // Cells written before the failure keep their new values, so they are redrawn.
+                dataGrid.Items.Refresh();
+                System.Windows.MessageBox.Show("An error occurred while pasting data: " + ex.Message);
             }
         }
 

@@ -47,7 +47,6 @@ namespace RalriTor.Pages.Assessment.Lower
         {
             InitializeComponent();
             PopulateYearComboBox();
-            dataGrid.KeyDown += DataGrid_KeyDown;
         }
 
         private void PopulateYearComboBox()
@@ -275,8 +274,11 @@ namespace RalriTor.Pages.Assessment.Lower
                 // is redrawn to show them.
                 dataGrid.Items.Refresh();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                // Cells written before the failure keep their new values, so they are redrawn.
+                dataGrid.Items.Refresh();
+                System.Windows.MessageBox.Show("An error occurred while pasting data: " + ex.Message);
             }
         }
 

@@ -25,7 +25,6 @@ namespace RalriTor.Pages.Assessment.Lower
         {
             InitializeComponent();
             PopulateYearComboBox();
-            dataGrid.KeyDown += new KeyEventHandler(DataGrid_KeyDown); // Attach the KeyDown event handler
 
         }
         private void PopulateYearComboBox()
@@ -155,8 +154,8 @@ namespace RalriTor.Pages.Assessment.Lower
 
         private void PasteDataIntoSelectedCells()
         {
-            // Any exception ends the paste silently. Cells written before the failure keep their
-            // new values.
+            // Any exception ends the paste with a message. Cells written before the failure keep
+            // their new values.
             try
             {
                 // Get clipboard data
@@ -214,8 +213,11 @@ namespace RalriTor.Pages.Assessment.Lower
                 // Refresh the DataGrid to show the pasted data
                 dataGrid.Items.Refresh();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                // Cells written before the failure keep their new values, so they are redrawn.
+                dataGrid.Items.Refresh();
+                System.Windows.MessageBox.Show("An error occurred while pasting data: " + ex.Message);
             }
         }
      

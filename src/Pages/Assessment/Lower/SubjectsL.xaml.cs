@@ -24,7 +24,6 @@ namespace RalriTor.Pages.Assessment.Lower
         public SubjectsL()
         {
             InitializeComponent();
-            dataGrid.KeyDown += DataGrid_KeyDown;
         }
 
         private void LoadData1_Click(object sender, RoutedEventArgs e)
@@ -161,8 +160,8 @@ namespace RalriTor.Pages.Assessment.Lower
 
         private void PasteDataIntoSelectedCells()
         {
-            // Any failure is swallowed here. Cells already written before the failure keep their
-            // new values.
+            // Any failure ends the paste with a message. Cells already written before the failure
+            // keep their new values.
             try
             {
                 string clipboardText = Clipboard.GetText();
@@ -173,7 +172,7 @@ namespace RalriTor.Pages.Assessment.Lower
                 // still uses up its grid row.
                 string[] rows = clipboardText.TrimEnd('\r', '\n').Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
                 // The paste is anchored at the first selected cell. With nothing selected,
-                // SelectedCells[0] throws and the paste is dropped without a message.
+                // SelectedCells[0] throws and the paste is dropped with a message.
                 int startRowIndex = dataGrid.Items.IndexOf(dataGrid.SelectedCells[0].Item);
                 int startColumnIndex = dataGrid.Columns.IndexOf(dataGrid.SelectedCells[0].Column);
 
@@ -219,8 +218,11 @@ namespace RalriTor.Pages.Assessment.Lower
                 // item.
                 dataGrid.Items.Refresh();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                // Cells written before the failure keep their new values, so they are redrawn.
+                dataGrid.Items.Refresh();
+                System.Windows.MessageBox.Show("An error occurred while pasting data: " + ex.Message);
             }
         }
 
