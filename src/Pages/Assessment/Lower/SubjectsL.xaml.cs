@@ -104,8 +104,7 @@ namespace RalriTor.Pages.Assessment.Lower
         }
 
         /// <summary>
-        /// Same as LoadDataYTCS but across all streams of the class. NEXT_TERM is not read here, so
-        /// it keeps the AsststdL default.
+        /// Same as LoadDataYTCS but across all streams of the class.
         /// </summary>
         private void LoadDataYTC(string year, string term, string classs)
         {
@@ -135,6 +134,7 @@ namespace RalriTor.Pages.Assessment.Lower
                         sFirstName = reader["sFirstName"].ToString(),
                         sLastName = reader["sLastName"].ToString(),
                         sOtherName = reader["sOtherName"].ToString(),
+                        NEXT_TERM = reader["NEXT_TERM"].ToString(),
                         SUB8 = reader["SUB8"].ToString(),
                         SUB9 = reader["SUB9"].ToString(),
                         SUB10 = reader["SUB10"].ToString(),
