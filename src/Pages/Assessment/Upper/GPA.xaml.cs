@@ -245,6 +245,12 @@ namespace RalriTor.Pages.Assessment.Upper
                                 // Copies the grid item's property values onto the tracked entity.
                                 // Only columns that differ are marked as modified.
                                 context.Entry(existingItem).CurrentValues.SetValues(item);
+                                // A column this page does not load is null on the row, so it keeps
+                                // its stored value.
+                                foreach (var property in context.Entry(existingItem).Properties)
+                                {
+                                    if (property.CurrentValue == null) property.IsModified = false;
+                                }
                             }
                             else
                             {

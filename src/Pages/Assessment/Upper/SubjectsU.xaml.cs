@@ -314,6 +314,12 @@ namespace RalriTor.Pages.Assessment.Upper
                                 // Copies the grid item's values onto the tracked entity, so only
                                 // changed columns are written.
                                 context.Entry(existingItem).CurrentValues.SetValues(item);
+                                // A column this page does not load is null on the row, so it keeps
+                                // its stored value.
+                                foreach (var property in context.Entry(existingItem).Properties)
+                                {
+                                    if (property.CurrentValue == null) property.IsModified = false;
+                                }
                             }
                             else
                             {
