@@ -68,7 +68,7 @@ namespace RalriTor.Pages.Assessment.Upper
                 LoadDataYTCS(year, term, classs, stream);
 
             }
-            else if (!string.IsNullOrEmpty(year) && !string.IsNullOrEmpty(term) && !string.IsNullOrEmpty(classs) && stream == "")
+            else if (!string.IsNullOrEmpty(year) && !string.IsNullOrEmpty(term) && !string.IsNullOrEmpty(classs) && string.IsNullOrEmpty(stream))
             {
                 LoadDataYTC(year, term, classs);
 

@@ -70,11 +70,9 @@ namespace RalriTor.Pages.Assessment.Upper
             if (!string.IsNullOrEmpty(year) && !string.IsNullOrEmpty(term) && !string.IsNullOrEmpty(classs) && !string.IsNullOrEmpty(stream))
             {
             }
-            else if (!string.IsNullOrEmpty(year) && !string.IsNullOrEmpty(term) && !string.IsNullOrEmpty(classs) && stream == "")
+            else if (!string.IsNullOrEmpty(year) && !string.IsNullOrEmpty(term) && !string.IsNullOrEmpty(classs) && string.IsNullOrEmpty(stream))
             {
-                // Only a selected stream item whose content is an empty string reaches this
-                // branch. With no stream selected at all, stream is null and the message below is
-                // shown instead.
+                // No stream selected, or the empty stream item, loads every stream of the class.
                 LoadDataYTC(year, term, classs);
             }
             else

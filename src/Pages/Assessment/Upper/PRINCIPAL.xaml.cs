@@ -63,7 +63,7 @@ namespace RalriTor.Pages.Assessment.Upper
             if (!string.IsNullOrEmpty(selectedYear) && !string.IsNullOrEmpty(selectedTerm) && !string.IsNullOrEmpty(selectedClass) && !string.IsNullOrEmpty(selectedStream))
             {
             }
-            else if (!string.IsNullOrEmpty(selectedYear) && !string.IsNullOrEmpty(selectedTerm) && !string.IsNullOrEmpty(selectedClass) && !string.IsNullOrEmpty(selectedSubject) && selectedStream == "")
+            else if (!string.IsNullOrEmpty(selectedYear) && !string.IsNullOrEmpty(selectedTerm) && !string.IsNullOrEmpty(selectedClass) && !string.IsNullOrEmpty(selectedSubject) && string.IsNullOrEmpty(selectedStream))
             {
                 LoadDataYTC(selectedYear, selectedTerm, selectedClass, selectedSubject);
             }

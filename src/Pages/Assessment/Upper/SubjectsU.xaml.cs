@@ -70,11 +70,10 @@ namespace RalriTor.Pages.Assessment.Upper
                 // stream.
                 LoadDataYTCS(year, term, classs, stream);
             }
-            else if (!string.IsNullOrEmpty(year) && !string.IsNullOrEmpty(term) && !string.IsNullOrEmpty(classs) && stream == "")
+            else if (!string.IsNullOrEmpty(year) && !string.IsNullOrEmpty(term) && !string.IsNullOrEmpty(classs) && string.IsNullOrEmpty(stream))
             {
-                // Reached only when the selected stream item has empty content, meaning all
-                // streams of the class. If no stream is selected, stream is null and the message
-                // is shown.
+                // Reached when no stream is selected or the empty stream item is, meaning all
+                // streams of the class.
                 LoadDataYTC(year, term, classs);
             }
             else
