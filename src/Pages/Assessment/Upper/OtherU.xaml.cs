@@ -43,13 +43,13 @@ namespace RalriTor.Pages.Assessment.Upper
             string selectedClass = (ComboBoxClass.SelectedItem as ComboBoxItem)?.Content.ToString();
             string selectedStream = (ComboBoxStream.SelectedItem as ComboBoxItem)?.Content.ToString();
             // Check if the selected values are not empty
-            if (!string.IsNullOrEmpty(selectedYear) && !string.IsNullOrEmpty(selectedTerm) && !string.IsNullOrEmpty(selectedClass))
+            if (!string.IsNullOrEmpty(selectedYear) && !string.IsNullOrEmpty(selectedTerm) && !string.IsNullOrEmpty(selectedClass) && !string.IsNullOrEmpty(selectedStream))
             {
                 LoadData(selectedYear, selectedTerm, selectedClass, selectedStream);
             }
             else
             {
-                System.Windows.Forms.MessageBox.Show("Please select both Year and Term.");
+                System.Windows.Forms.MessageBox.Show("Please select Year, Term, Class, Stream.");
             }
         }
         private void LoadData(string year, string term, string classs, string stream)
