@@ -63,20 +63,28 @@ namespace RalriTor.Pages.Assessment.Upper
             string classs = (ComboBoxClass.SelectedItem as ComboBoxItem)?.Content.ToString();
             string stream = (ComboBoxStream.SelectedItem as ComboBoxItem)?.Content.ToString();
 
-            if (!string.IsNullOrEmpty(year) && !string.IsNullOrEmpty(term) && !string.IsNullOrEmpty(classs) && !string.IsNullOrEmpty(stream))
+            try
             {
-                LoadDataYTCS(year, term, classs, stream);
+                if (!string.IsNullOrEmpty(year) && !string.IsNullOrEmpty(term) && !string.IsNullOrEmpty(classs) && !string.IsNullOrEmpty(stream))
+                {
+                    LoadDataYTCS(year, term, classs, stream);
 
-            }
-            else if (!string.IsNullOrEmpty(year) && !string.IsNullOrEmpty(term) && !string.IsNullOrEmpty(classs) && string.IsNullOrEmpty(stream))
-            {
-                LoadDataYTC(year, term, classs);
+                }
+                else if (!string.IsNullOrEmpty(year) && !string.IsNullOrEmpty(term) && !string.IsNullOrEmpty(classs) && string.IsNullOrEmpty(stream))
+                {
+                    LoadDataYTC(year, term, classs);
 
+                }
+                else
+                {
+                    // Show an error message or handle incomplete selection
+                    MessageBox.Show("Please select Year, Term, Class, Stream.");
+                }
             }
-            else
+            catch (Exception ex)
             {
-                // Show an error message or handle incomplete selection
-                MessageBox.Show("Please select Year, Term, Class, Stream.");
+                // A connection or query failure leaves the grid empty and is shown here.
+                System.Windows.MessageBox.Show("An error occurred while loading data: " + ex.Message);
             }
         }
 

@@ -67,17 +67,25 @@ namespace RalriTor.Pages.Assessment.Upper
             string classs = (ComboBoxClass.SelectedItem as ComboBoxItem)?.Content.ToString();
             string stream = (ComboBoxStream.SelectedItem as ComboBoxItem)?.Content.ToString();
 
-            if (!string.IsNullOrEmpty(year) && !string.IsNullOrEmpty(term) && !string.IsNullOrEmpty(classs) && !string.IsNullOrEmpty(stream))
+            try
             {
+                if (!string.IsNullOrEmpty(year) && !string.IsNullOrEmpty(term) && !string.IsNullOrEmpty(classs) && !string.IsNullOrEmpty(stream))
+                {
+                }
+                else if (!string.IsNullOrEmpty(year) && !string.IsNullOrEmpty(term) && !string.IsNullOrEmpty(classs) && string.IsNullOrEmpty(stream))
+                {
+                    // No stream selected, or the empty stream item, loads every stream of the class.
+                    LoadDataYTC(year, term, classs);
+                }
+                else
+                {
+                    System.Windows.Forms.MessageBox.Show("Please select Year, Term, Class, Stream.");
+                }
             }
-            else if (!string.IsNullOrEmpty(year) && !string.IsNullOrEmpty(term) && !string.IsNullOrEmpty(classs) && string.IsNullOrEmpty(stream))
+            catch (Exception ex)
             {
-                // No stream selected, or the empty stream item, loads every stream of the class.
-                LoadDataYTC(year, term, classs);
-            }
-            else
-            {
-                System.Windows.Forms.MessageBox.Show("Please select Year, Term, Class, Stream.");
+                // A connection or query failure leaves the grid empty and is shown here.
+                System.Windows.MessageBox.Show("An error occurred while loading data: " + ex.Message);
             }
         }
 

@@ -43,13 +43,21 @@ namespace RalriTor.Pages.Assessment.Upper
             string selectedClass = (ComboBoxClass.SelectedItem as ComboBoxItem)?.Content.ToString();
             string selectedStream = (ComboBoxStream.SelectedItem as ComboBoxItem)?.Content.ToString();
             // Check if the selected values are not empty
-            if (!string.IsNullOrEmpty(selectedYear) && !string.IsNullOrEmpty(selectedTerm) && !string.IsNullOrEmpty(selectedClass) && !string.IsNullOrEmpty(selectedStream))
+            try
             {
-                LoadData(selectedYear, selectedTerm, selectedClass, selectedStream);
+                if (!string.IsNullOrEmpty(selectedYear) && !string.IsNullOrEmpty(selectedTerm) && !string.IsNullOrEmpty(selectedClass) && !string.IsNullOrEmpty(selectedStream))
+                {
+                    LoadData(selectedYear, selectedTerm, selectedClass, selectedStream);
+                }
+                else
+                {
+                    System.Windows.Forms.MessageBox.Show("Please select Year, Term, Class, Stream.");
+                }
             }
-            else
+            catch (Exception ex)
             {
-                System.Windows.Forms.MessageBox.Show("Please select Year, Term, Class, Stream.");
+                // A connection or query failure leaves the grid empty and is shown here.
+                System.Windows.MessageBox.Show("An error occurred while loading data: " + ex.Message);
             }
         }
         private void LoadData(string year, string term, string classs, string stream)

@@ -60,16 +60,24 @@ namespace RalriTor.Pages.Assessment.Upper
             var selectedStream = (ComboBoxStream.SelectedItem as ComboBoxItem)?.Content.ToString();
             var selectedSubject = (ComboBoxSubject.SelectedItem as ComboBoxItem)?.Content.ToString();
 
-            if (!string.IsNullOrEmpty(selectedYear) && !string.IsNullOrEmpty(selectedTerm) && !string.IsNullOrEmpty(selectedClass) && !string.IsNullOrEmpty(selectedStream))
+            try
             {
+                if (!string.IsNullOrEmpty(selectedYear) && !string.IsNullOrEmpty(selectedTerm) && !string.IsNullOrEmpty(selectedClass) && !string.IsNullOrEmpty(selectedStream))
+                {
+                }
+                else if (!string.IsNullOrEmpty(selectedYear) && !string.IsNullOrEmpty(selectedTerm) && !string.IsNullOrEmpty(selectedClass) && !string.IsNullOrEmpty(selectedSubject) && string.IsNullOrEmpty(selectedStream))
+                {
+                    LoadDataYTC(selectedYear, selectedTerm, selectedClass, selectedSubject);
+                }
+                else
+                {
+                    Forms.MessageBox.Show("Please select Year, Term, Class, Stream.");
+                }
             }
-            else if (!string.IsNullOrEmpty(selectedYear) && !string.IsNullOrEmpty(selectedTerm) && !string.IsNullOrEmpty(selectedClass) && !string.IsNullOrEmpty(selectedSubject) && string.IsNullOrEmpty(selectedStream))
+            catch (Exception ex)
             {
-                LoadDataYTC(selectedYear, selectedTerm, selectedClass, selectedSubject);
-            }
-            else
-            {
-                Forms.MessageBox.Show("Please select Year, Term, Class, Stream.");
+                // A connection or query failure leaves the grid empty and is shown here.
+                System.Windows.MessageBox.Show("An error occurred while loading data: " + ex.Message);
             }
         }
         private void LoadDataYTC(string year, string term, string classs, string Subject)

@@ -64,22 +64,30 @@ namespace RalriTor.Pages.Assessment.Upper
             string classs = (ComboBoxClass.SelectedItem as ComboBoxItem)?.Content.ToString();
             string stream = (ComboBoxStream.SelectedItem as ComboBoxItem)?.Content.ToString();
 
-            if (!string.IsNullOrEmpty(year) && !string.IsNullOrEmpty(term) && !string.IsNullOrEmpty(classs) && !string.IsNullOrEmpty(stream))
+            try
             {
-                // Year, term, class and stream are all chosen, so the load is narrowed to one
-                // stream.
-                LoadDataYTCS(year, term, classs, stream);
+                if (!string.IsNullOrEmpty(year) && !string.IsNullOrEmpty(term) && !string.IsNullOrEmpty(classs) && !string.IsNullOrEmpty(stream))
+                {
+                    // Year, term, class and stream are all chosen, so the load is narrowed to one
+                    // stream.
+                    LoadDataYTCS(year, term, classs, stream);
+                }
+                else if (!string.IsNullOrEmpty(year) && !string.IsNullOrEmpty(term) && !string.IsNullOrEmpty(classs) && string.IsNullOrEmpty(stream))
+                {
+                    // Reached when no stream is selected or the empty stream item is, meaning all
+                    // streams of the class.
+                    LoadDataYTC(year, term, classs);
+                }
+                else
+                {
+                    System.Windows.Forms.MessageBox.Show("Please select Year, Term, Class, Stream.");
+                    return;
+                }
             }
-            else if (!string.IsNullOrEmpty(year) && !string.IsNullOrEmpty(term) && !string.IsNullOrEmpty(classs) && string.IsNullOrEmpty(stream))
+            catch (Exception ex)
             {
-                // Reached when no stream is selected or the empty stream item is, meaning all
-                // streams of the class.
-                LoadDataYTC(year, term, classs);
-            }
-            else
-            {
-                System.Windows.Forms.MessageBox.Show("Please select Year, Term, Class, Stream.");
-                return;
+                // A connection or query failure leaves the grid empty and is shown here.
+                System.Windows.MessageBox.Show("An error occurred while loading data: " + ex.Message);
             }
         }
         /// <summary>
