@@ -218,7 +218,7 @@ namespace RalriTor.Pages.Assessment.Upper
                     return;
 
                 // Split the clipboard text into rows and columns
-                string[] rows = clipboardText.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
+                string[] rows = clipboardText.TrimEnd('\r', '\n').Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
 
                 // Get the selected cells
                 int startRowIndex = dataGrid.Items.IndexOf(dataGrid.SelectedCells[0].Item);

@@ -169,8 +169,9 @@ namespace RalriTor.Pages.Assessment.Upper
                 if (string.IsNullOrWhiteSpace(clipboardText))
                     return;
 
-                // Blank lines are dropped, so they never use up a grid row.
-                string[] lines = clipboardText.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
+                // Only the trailing newline is dropped. An empty cell inside the block keeps
+                // its grid row.
+                string[] lines = clipboardText.TrimEnd('\r', '\n').Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
 
                 // Get the index of selected CELL not Item 
                 int rowIndex = dataGrid.Items.IndexOf(dataGrid.SelectedCells[0].Item);

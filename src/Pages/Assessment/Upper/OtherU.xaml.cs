@@ -119,7 +119,7 @@ namespace RalriTor.Pages.Assessment.Upper
                 if (string.IsNullOrWhiteSpace(clipboardData)) return;
 
                 // Parse clipboard data into an array
-                var rows = clipboardData.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
+                var rows = clipboardData.TrimEnd('\r', '\n').Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
 
                 // Get the first selected cell as a starting point
                 int startRowIndex = dataGrid.Items.IndexOf(dataGrid.SelectedCells[0].Item);

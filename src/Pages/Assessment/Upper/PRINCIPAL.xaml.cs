@@ -167,9 +167,9 @@ namespace RalriTor.Pages.Assessment.Upper
                 var clipboardText = Clipboard.GetText();
                 if (string.IsNullOrWhiteSpace(clipboardText)) return;
 
-                // Blank lines are dropped, including the trailing newline a spreadsheet adds to a
-                // copied range, so pasted rows fill consecutive grid rows.
-                var rows = clipboardText.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
+                // Only the trailing newline a spreadsheet adds to a copied range is dropped. An
+                // empty cell inside the range keeps its grid row.
+                var rows = clipboardText.TrimEnd('\r', '\n').Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
                 // With no cell selected, SelectedCells[0] throws and the catch below ends the
                 // paste with nothing changed.
                 var startRowIndex = dataGrid.Items.IndexOf(dataGrid.SelectedCells[0].Item);

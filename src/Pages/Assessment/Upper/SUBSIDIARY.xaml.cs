@@ -146,9 +146,9 @@ namespace RalriTor.Pages.Assessment.Upper
                 var clipboardText = Clipboard.GetText();
                 if (string.IsNullOrWhiteSpace(clipboardText)) return;
 
-                // Blank lines, including a spreadsheet's trailing newline, are dropped, so pasted
-                // rows fill consecutive grid rows.
-                var rows = clipboardText.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
+                // Only a spreadsheet's trailing newline is dropped. An empty cell inside the block
+                // keeps its grid row.
+                var rows = clipboardText.TrimEnd('\r', '\n').Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
                 // With no cell selected, this throws and the catch below ends the paste with
                 // nothing changed.
                 var startRowIndex = dataGrid.Items.IndexOf(dataGrid.SelectedCells[0].Item);

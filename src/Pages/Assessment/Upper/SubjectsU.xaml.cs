@@ -238,9 +238,9 @@ namespace RalriTor.Pages.Assessment.Upper
                 if (string.IsNullOrWhiteSpace(clipboardText))
                     return;
 
-                // Empty lines are removed, so a trailing newline from a spreadsheet copy adds no
-                // extra row.
-                string[] lines = clipboardText.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
+                // Only the trailing newline of a spreadsheet copy is removed, so it adds no extra
+                // row, while an empty cell inside the block keeps its row.
+                string[] lines = clipboardText.TrimEnd('\r', '\n').Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
 
                 // Get the index of selected CELL not Item 
                 int rowIndex = dataGrid.Items.IndexOf(dataGrid.SelectedCells[0].Item);

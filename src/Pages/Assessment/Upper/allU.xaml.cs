@@ -424,7 +424,7 @@ namespace RalriTor.Pages.Assessment.Upper
                     return;
 
                 // Split clipboard text into rows and columns
-                string[] rows = clipboardText.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
+                string[] rows = clipboardText.TrimEnd('\r', '\n').Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
 
                 // Determine the starting cell (the currently selected cell in the DataGrid)
                 var selectedCellInfo = dataGrid.SelectedCells[0];
