@@ -41,9 +41,6 @@ namespace RalriTor.Pages.Assessment.Upper
         {
             this.InitializeComponent();
             PopulateYearComboBox();
-            // The XAML also attaches DataGrid_KeyDown, so each key press runs the handler twice. A
-            // repeated paste writes the same values again.
-            dataGrid.KeyDown += DataGrid_KeyDown;
         }
 
         private void PopulateYearComboBox()
@@ -223,7 +220,7 @@ namespace RalriTor.Pages.Assessment.Upper
                 // Get the selected cells
                 int startRowIndex = dataGrid.Items.IndexOf(dataGrid.SelectedCells[0].Item);
                 // The paste is anchored at the first selected cell. With no selection, this index
-                // throws and the catch ends the paste without a message.
+                // throws and the catch ends the paste with a message.
                 int startColumnIndex = dataGrid.Columns.IndexOf(dataGrid.SelectedCells[0].Column);
 
                 // Iterate through each row and assign values to cells
@@ -272,8 +269,11 @@ namespace RalriTor.Pages.Assessment.Upper
                 // Refresh the DataGrid
                 dataGrid.Items.Refresh();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                // Cells written before the failure keep their new values, so they are redrawn.
+                dataGrid.Items.Refresh();
+                System.Windows.MessageBox.Show("An error occurred while pasting data: " + ex.Message);
             }
         }
 

@@ -50,7 +50,6 @@ namespace RalriTor.Pages.Assessment.Upper
         {
             InitializeComponent();
             PopulateYearComboBox();
-            dataGrid.KeyDown += DataGrid_KeyDown;
         }
         private void PopulateYearComboBox()
         {
@@ -224,8 +223,11 @@ namespace RalriTor.Pages.Assessment.Upper
                 dataGrid.Items.Refresh();
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                // Cells written before the failure keep their new values, so they are redrawn.
+                dataGrid.Items.Refresh();
+                System.Windows.MessageBox.Show("An error occurred while pasting data: " + ex.Message);
             }
         }
 

@@ -25,7 +25,6 @@ namespace RalriTor.Pages.Assessment.Upper
         {
             InitializeComponent();
             PopulateYearComboBox();
-            dataGrid.KeyDown += DataGrid_KeyDown; // Subscribe to the KeyDown event
         }
         private void PopulateYearComboBox()
         {
@@ -171,8 +170,11 @@ namespace RalriTor.Pages.Assessment.Upper
                 // Refresh the DataGrid
                 dataGrid.Items.Refresh();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                // Cells written before the failure keep their new values, so they are redrawn.
+                dataGrid.Items.Refresh();
+                System.Windows.MessageBox.Show("An error occurred while pasting data: " + ex.Message);
             }
         }
 

@@ -39,7 +39,6 @@ namespace RalriTor.Pages.Assessment.Upper
         {
             InitializeComponent();
             PopulateYearComboBox();
-            dataGrid.KeyDown += DataGrid_KeyDown;
         }
 
         private void PopulateYearComboBox()
@@ -212,7 +211,12 @@ namespace RalriTor.Pages.Assessment.Upper
                 // are redrawn to show them.
                 dataGrid.Items.Refresh();
             }
-            catch (Exception) { }
+            catch (Exception ex)
+            {
+                // Cells written before the failure keep their new values, so they are redrawn.
+                dataGrid.Items.Refresh();
+                System.Windows.MessageBox.Show("An error occurred while pasting data: " + ex.Message);
+            }
         }
 
         private async void SaveData_Click(object sender, RoutedEventArgs e)

@@ -49,7 +49,6 @@ namespace RalriTor.Pages.Assessment.Upper
         {
             InitializeComponent();
             PopulateYearComboBox();
-            dataGrid.KeyDown += DataGrid_KeyDown;
         }
 
         private void PopulateYearComboBox()
@@ -414,7 +413,7 @@ namespace RalriTor.Pages.Assessment.Upper
         private void PasteDataIntoSelectedCells()
         {
             // Any failure, such as no selected cell or a value that fails conversion, ends the
-            // paste silently. Cells written before the failure keep their new values.
+            // paste with a message. Cells written before the failure keep their new values.
             try
             {
                 // Get the clipboard text (values copied from the other spreadsheet)
@@ -475,8 +474,11 @@ namespace RalriTor.Pages.Assessment.Upper
                 // if the items raise no change notifications.
                 dataGrid.Items.Refresh();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                // Cells written before the failure keep their new values, so they are redrawn.
+                dataGrid.Items.Refresh();
+                System.Windows.MessageBox.Show("An error occurred while pasting data: " + ex.Message);
             }
         }
 
