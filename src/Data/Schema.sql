@@ -1,6 +1,6 @@
 -- Creates the two tables that the assessment pages read with SqlConnection and save through
 -- Data/AppDbContext.cs: one column for each property of Models/AsststdL.cs and of AsststdA
--- (Models/AsststdA.cs and AsststdA.2.cs), under the same name.
+-- (Models/AsststdA.cs and AsststdA.Subjects.cs), under the same name.
 
 CREATE TABLE asststdL (
     Id int IDENTITY PRIMARY KEY,
