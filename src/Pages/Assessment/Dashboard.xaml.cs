@@ -33,7 +33,7 @@ namespace RalriTor.Pages.Assessment
         /// Runs the same five loaders as the constructor and rereads the current combo selections
         /// each time.
         /// </summary>
-        private void LoadData1_Click(object sender, RoutedEventArgs e)
+        private void LoadData_Click(object sender, RoutedEventArgs e)
         {
             LoadFilteredDataLocal();
             LoadFilteredData1Local();

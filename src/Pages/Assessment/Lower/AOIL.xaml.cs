@@ -61,7 +61,7 @@ namespace RalriTor.Pages.Assessment.Lower
             }
         }
 
-        private void LoadData1_Click(object sender, RoutedEventArgs e)
+        private void LoadData_Click(object sender, RoutedEventArgs e)
         {
             // The combo boxes must hold ComboBoxItem objects. If they are filled with plain
             // strings, the cast gives null and the load is refused.

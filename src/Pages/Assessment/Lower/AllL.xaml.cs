@@ -61,7 +61,7 @@ namespace RalriTor.Pages.Assessment.Lower
                 ComboBoxYear.Items.Add(new ComboBoxItem { Content = year.ToString() });
             }
         }
-        private void LoadData1_Click(object sender, RoutedEventArgs e)
+        private void LoadData_Click(object sender, RoutedEventArgs e)
         {
             // A null selection, or an item that is not a ComboBoxItem, gives null here and drops
             // that filter.

@@ -57,7 +57,7 @@ namespace RalriTor.Pages.Assessment.Lower
         /// An unselected combo box gives null, which the branches below treat like the empty item:
         /// that filter is left out.
         /// </summary>
-        private void LoadData1_Click(object sender, RoutedEventArgs e)
+        private void LoadData_Click(object sender, RoutedEventArgs e)
         {
             string selectedYear = (ComboBoxYear.SelectedItem as ComboBoxItem)?.Content.ToString();
             string selectedTerm = (ComboBoxTerm.SelectedItem as ComboBoxItem)?.Content.ToString();

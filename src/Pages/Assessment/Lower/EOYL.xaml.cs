@@ -60,7 +60,7 @@ namespace RalriTor.Pages.Assessment.Lower
 
         //-----------------------------------Load-----------------------------------//
 
-        private void LoadData1_Click(object sender, RoutedEventArgs e)
+        private void LoadData_Click(object sender, RoutedEventArgs e)
         {
             // Get the selected values from the combo boxes
             string selectedYear = (ComboBoxYear.SelectedItem as ComboBoxItem)?.Content.ToString();

@@ -26,7 +26,7 @@ namespace RalriTor.Pages.Assessment.Lower
             InitializeComponent();
         }
 
-        private void LoadData1_Click(object sender, RoutedEventArgs e)
+        private void LoadData_Click(object sender, RoutedEventArgs e)
         {
             string selectedYear = (ComboBoxYear.SelectedItem as ComboBoxItem)?.Content.ToString();
             string selectedTerm = (ComboBoxTerm.SelectedItem as ComboBoxItem)?.Content.ToString();

@@ -52,7 +52,7 @@ namespace RalriTor.Pages.Assessment.Upper
             }
         }
 
-        private void LoadData1_Click(object sender, RoutedEventArgs e)
+        private void LoadData_Click(object sender, RoutedEventArgs e)
         {
             // Retrieve the selected year, term, class and stream
             string year = (ComboBoxYear.SelectedItem as ComboBoxItem)?.Content.ToString();

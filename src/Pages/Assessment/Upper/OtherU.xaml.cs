@@ -34,7 +34,7 @@ namespace RalriTor.Pages.Assessment.Upper
                 ComboBoxYear.Items.Add(new ComboBoxItem { Content = year.ToString() });
             }
         }
-        private void LoadData1_Click(object sender, RoutedEventArgs e)
+        private void LoadData_Click(object sender, RoutedEventArgs e)
         {
             // Get the selected values from the ComboBox controls
             string selectedYear = (ComboBoxYear.SelectedItem as ComboBoxItem)?.Content.ToString();

@@ -49,7 +49,7 @@ namespace RalriTor.Pages.Assessment.Upper
                 ComboBoxYear.Items.Add(new ComboBoxItem { Content = year.ToString() });
             }
         }
-        private void LoadData1_Click(object sender, RoutedEventArgs e)
+        private void LoadData_Click(object sender, RoutedEventArgs e)
         {
             // Each value is null when nothing is selected or the selected item is not a
             // ComboBoxItem.

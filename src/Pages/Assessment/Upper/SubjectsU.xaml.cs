@@ -56,7 +56,7 @@ namespace RalriTor.Pages.Assessment.Upper
                 ComboBoxYear.Items.Add(new ComboBoxItem { Content = year.ToString() });
             }
         }
-        private void LoadData1_Click(object sender, RoutedEventArgs e)
+        private void LoadData_Click(object sender, RoutedEventArgs e)
         {
             string year = (ComboBoxYear.SelectedItem as ComboBoxItem)?.Content.ToString();
             string term = (ComboBoxTerm.SelectedItem as ComboBoxItem)?.Content.ToString();

@@ -62,7 +62,7 @@ namespace RalriTor.Pages.Assessment.Upper
 
 
 
-        private void LoadData1_Click(object sender, RoutedEventArgs e)
+        private void LoadData_Click(object sender, RoutedEventArgs e)
         {
             // Only a ComboBoxItem yields text here. No selection, or an item of any other type,
             // gives null, and a null value drops that filter.
