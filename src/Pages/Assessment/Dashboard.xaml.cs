@@ -21,7 +21,7 @@ namespace RalriTor.Pages.Assessment
             // With nothing selected in a combo box, SelectedItem is null and that filter is
             // skipped. The first load then counts every year and term.
             LoadFilteredDataLocal();
-            LoadFilteredData1Local();
+            LoadFilteredDataBarLocal();
             // This and LoadFilteredDataLocal both write countTotal. This one runs later, so its
             // value is the one left on screen; with the same filters both compute the same total.
             LoadFilteredDataPieLocal();
@@ -36,7 +36,7 @@ namespace RalriTor.Pages.Assessment
         private void LoadData_Click(object sender, RoutedEventArgs e)
         {
             LoadFilteredDataLocal();
-            LoadFilteredData1Local();
+            LoadFilteredDataBarLocal();
             LoadFilteredDataPieLocal();
             LoadFilteredDataTableLocal();
             LoadFilteredDataPercentLocal();
@@ -336,7 +336,7 @@ namespace RalriTor.Pages.Assessment
         /// <summary>
         /// Produces 18 entries, six classes by three streams in class-major order, for UpdateChart.
         /// </summary>
-        private void LoadFilteredData1()
+        private void LoadFilteredDataBar()
         {
             var selectedYear = (ComboBoxYear.SelectedItem as ComboBoxItem)?.Content.ToString();
             var selectedTerm = (ComboBoxTerm.SelectedItem as ComboBoxItem)?.Content.ToString();
@@ -400,7 +400,7 @@ namespace RalriTor.Pages.Assessment
         /// Produces 18 entries, six classes by three streams in class-major order. Both the axis
         /// labels and the bars follow this order.
         /// </summary>
-        private void LoadFilteredData1Local()
+        private void LoadFilteredDataBarLocal()
         {
             string selectedYear = (ComboBoxYear.SelectedItem as ComboBoxItem)?.Content.ToString();
             string selectedTerm = (ComboBoxTerm.SelectedItem as ComboBoxItem)?.Content.ToString();
