@@ -588,9 +588,6 @@ namespace RalriTor.Pages.Assessment
                 { "Senior Six", "S.6" }
             };
 
-            var classNames = classCounts.Select(data => data.ClassName).ToList();
-            var counts = classCounts.Select(data => data.Count).ToList();
-
             PieChart.Series.Clear();
 
             foreach (var classData in classCounts)
@@ -698,9 +695,6 @@ namespace RalriTor.Pages.Assessment
                 { "SENIOR FIVE", "S.5" },
                 { "SENIOR SIX", "S.6" }
             };
-
-            var classNames = classCounts.Select(data => data.ClassName).ToList();
-            var counts = classCounts.Select(data => data.Count).ToList();
 
             PieChart.Series.Clear();
 
