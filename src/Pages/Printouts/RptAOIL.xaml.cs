@@ -19,10 +19,10 @@ namespace RalriTor.Pages.Printouts
         public RptAOIL()
         {
             InitializeComponent();
-            Loaded += RptBasicL_Loaded;        
+            Loaded += RptAOIL_Loaded;        
         }
 
-        private void RptBasicL_Loaded(object sender, RoutedEventArgs e)
+        private void RptAOIL_Loaded(object sender, RoutedEventArgs e)
         {
             reportViewer = new ReportViewer
             {

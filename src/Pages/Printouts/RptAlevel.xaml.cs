@@ -19,10 +19,10 @@ namespace RalriTor.Pages.Printouts
         public RptAlevel()
         {
             InitializeComponent();
-            Loaded += RptBasicL_Loaded;        
+            Loaded += RptAlevel_Loaded;        
         }
 
-        private void RptBasicL_Loaded(object sender, RoutedEventArgs e)
+        private void RptAlevel_Loaded(object sender, RoutedEventArgs e)
         {
             reportViewer = new ReportViewer
             {

@@ -15,9 +15,9 @@ namespace RalriTor.Pages.Printouts
         public RptBasicU()
         {
             InitializeComponent();
-            this.Loaded += RptBasicL_Loaded;
+            this.Loaded += RptBasicU_Loaded;
         }
-        private void RptBasicL_Loaded(object sender, RoutedEventArgs e)
+        private void RptBasicU_Loaded(object sender, RoutedEventArgs e)
         {
             reportViewer = new Microsoft.Reporting.WinForms.ReportViewer
             {

@@ -15,9 +15,9 @@ namespace RalriTor.Pages.Printouts
         public RptC1()
         {
             InitializeComponent();
-            this.Loaded += RptBasicL_Loaded;
+            this.Loaded += RptC1_Loaded;
         }
-        private void RptBasicL_Loaded(object sender, RoutedEventArgs e)
+        private void RptC1_Loaded(object sender, RoutedEventArgs e)
         {
             reportViewer = new Microsoft.Reporting.WinForms.ReportViewer
             {

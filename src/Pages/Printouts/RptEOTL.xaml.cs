@@ -19,10 +19,10 @@ namespace RalriTor.Pages.Printouts
         public RptEOTL()
         {
             InitializeComponent();
-            Loaded += RptBasicL_Loaded;        
+            Loaded += RptEOTL_Loaded;        
         }
 
-        private void RptBasicL_Loaded(object sender, RoutedEventArgs e)
+        private void RptEOTL_Loaded(object sender, RoutedEventArgs e)
         {
             reportViewer = new ReportViewer
             {

@@ -19,10 +19,10 @@ namespace RalriTor.Pages.Printouts
         public RptLower()
         {
             InitializeComponent();
-            Loaded += RptBasicL_Loaded;        
+            Loaded += RptLower_Loaded;        
         }
 
-        private void RptBasicL_Loaded(object sender, RoutedEventArgs e)
+        private void RptLower_Loaded(object sender, RoutedEventArgs e)
         {
             reportViewer = new ReportViewer
             {

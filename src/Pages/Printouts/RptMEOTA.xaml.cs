@@ -15,9 +15,9 @@ namespace RalriTor.Pages.Printouts
         public RptMEOTA()
         {
             InitializeComponent();
-            this.Loaded += RptBasicL_Loaded;
+            this.Loaded += RptMEOTA_Loaded;
         }
-        private void RptBasicL_Loaded(object sender, RoutedEventArgs e)
+        private void RptMEOTA_Loaded(object sender, RoutedEventArgs e)
         {
             reportViewer = new Microsoft.Reporting.WinForms.ReportViewer
             {

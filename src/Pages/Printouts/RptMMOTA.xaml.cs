@@ -15,9 +15,9 @@ namespace RalriTor.Pages.Printouts
         public RptMMOTA()
         {
             InitializeComponent();
-            this.Loaded += RptBasicL_Loaded;
+            this.Loaded += RptMMOTA_Loaded;
         }
-        private void RptBasicL_Loaded(object sender, RoutedEventArgs e)
+        private void RptMMOTA_Loaded(object sender, RoutedEventArgs e)
         {
             reportViewer = new Microsoft.Reporting.WinForms.ReportViewer
             {

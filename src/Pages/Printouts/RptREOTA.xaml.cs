@@ -15,9 +15,9 @@ namespace RalriTor.Pages.Printouts
         public RptREOTA()
         {
             InitializeComponent();
-            this.Loaded += RptBasicL_Loaded;
+            this.Loaded += RptREOTA_Loaded;
         }
-        private void RptBasicL_Loaded(object sender, RoutedEventArgs e)
+        private void RptREOTA_Loaded(object sender, RoutedEventArgs e)
         {
             reportViewer = new Microsoft.Reporting.WinForms.ReportViewer
             {

@@ -19,10 +19,10 @@ namespace RalriTor.Pages.Printouts
         public RptUpper()
         {
             InitializeComponent();
-            Loaded += RptBasicL_Loaded;        
+            Loaded += RptUpper_Loaded;        
         }
 
-        private void RptBasicL_Loaded(object sender, RoutedEventArgs e)
+        private void RptUpper_Loaded(object sender, RoutedEventArgs e)
         {
             reportViewer = new ReportViewer
             {
