@@ -20,7 +20,7 @@ namespace RalriTor
         {
             InitializeComponent();
             //populate carousel with items
-            carouselItems_();
+            PopulateCarouselItems();
             //create a carousel timer tick
             _carouselTimer = new DispatcherTimer
             {
@@ -46,7 +46,7 @@ namespace RalriTor
             var login = new Login(this);
             login.Show();
         }
-        private void carouselItems_()
+        private void PopulateCarouselItems()
         {
             // Initialize carousel items
             _carouselItems = new List<CarouselItem>
