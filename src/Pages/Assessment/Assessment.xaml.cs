@@ -143,7 +143,7 @@ namespace RalriTor.Pages.Assessment
             MainContentFrame.Navigate(new Uri("Pages/Assessment/Upper/GPA.xaml", UriKind.Relative));
         }
 
-        private void PRINCIPLE_Click(object sender, RoutedEventArgs e)
+        private void PRINCIPAL_Click(object sender, RoutedEventArgs e)
         {
             MainContentFrame.Navigate(new Uri("Pages/Assessment/Upper/PRINCIPAL.xaml", UriKind.Relative));
         }
