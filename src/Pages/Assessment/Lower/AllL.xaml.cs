@@ -487,7 +487,7 @@ namespace RalriTor.Pages.Assessment.Lower
                 MessageBox.Show("An error occurred while saving data: " + ex.Message);
             }
         }
-        private void SaveData_local()
+        private void SaveDataLocal()
         {
             try
             {
