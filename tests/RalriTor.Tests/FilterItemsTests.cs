@@ -40,10 +40,10 @@ namespace RalriTor.Tests
         {
             var upper = StudentDataProvider.upper();
 
-            Assert.All(Items("allU.xaml", "ComboBoxTerm"), term => Assert.Contains(upper, student => student.Term == term));
-            Assert.All(Items("allU.xaml", "ComboBoxClass"), classs => Assert.Contains(upper, student => student.Class == classs));
+            Assert.All(Items("AllU.xaml", "ComboBoxTerm"), term => Assert.Contains(upper, student => student.Term == term));
+            Assert.All(Items("AllU.xaml", "ComboBoxClass"), classs => Assert.Contains(upper, student => student.Class == classs));
             var subjects = upper.SelectMany(student => new[] { student.SUBSIDIARY2, student.PRINCIPAL1, student.PRINCIPAL2, student.PRINCIPAL3 }).Where(subject => !string.IsNullOrEmpty(subject)).ToList();
-            var items = Items("allU.xaml", "ComboBoxSubject").ToList();
+            var items = Items("AllU.xaml", "ComboBoxSubject").ToList();
             Assert.All(items, subject => Assert.Contains(subject, subjects));
             Assert.All(subjects, subject => Assert.Single(items, item => item == subject));
         }
